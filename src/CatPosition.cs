@@ -1,0 +1,7 @@
+internal enum CatPosition
+{
+    TopLeft,
+    TopRight,
+    BottomLeft,
+    BottomRight
+}

@@ -1,0 +1,11 @@
+internal enum ShroombaDirection
+{
+    Left,
+    Right,
+    Up,
+    Down,
+    DownLeft,
+    DownRight,
+    UpLeft,
+    UpRight
+}
