@@ -3,7 +3,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
+using UnityEngine.Experimental.Rendering.Universal;
+using UnityEngine.Tilemaps;
 using UnityEngine.UI;
 
 public static class Program
@@ -11,6 +14,12 @@ public static class Program
     // Each scene's buttons: the object that shows the button, and what its onClick calls.
     static Dictionary<string, (GameObject owner, System.Action onClick)> buttons = new Dictionary<string, (GameObject, System.Action)>();
     static bool quit;
+    static Color white = new Color(1, 1, 1, 1), green = new Color(0, 1, 0, 1);
+    static Dictionary<Color, string> colours = new Dictionary<Color, string>
+    {
+        [white] = "white", [green] = "green", [Color.yellow] = "yellow", [Color.red] = "red", [Color.clear] = "clear"
+    };
+    static string[] facings = { "Down", "Up", "Left", "Right", "DownLeft", "DownRight", "UpLeft", "UpRight" };
 
     public static void Main()
     {
@@ -52,6 +61,13 @@ public static class Program
 
     static List<Sprite> Sprites(params string[] names) => names.Select(n => new Sprite(n)).ToList();
 
+    static GameObject Place(string name, float x, float y)
+    {
+        var o = new GameObject(name);
+        o.transform.position = new Vector3(x, y, 0);
+        return o;
+    }
+
     static void Build(string scene)
     {
         buttons.Clear();
@@ -74,6 +90,43 @@ public static class Program
         }
         else if (scene == "GameScene")
         {
+            var floor = new GameObject("Floor").AddComponent<Tilemap>();
+            var battery = new GameObject("Battery");
+            var pauseMenu = new GameObject("PauseMenu");
+            pauseMenu.AddComponent<Image>().sprite = new Sprite("pauseMenu");
+            pauseMenu.SetActive(false);
+
+            var shroomba = new GameObject("Shroomba");
+            shroomba.AddComponent<Rigidbody2D>();
+            shroomba.AddComponent<SpriteRenderer>().sprite = new Sprite("idleDown");
+            shroomba.AddComponent<Animator>().enabled = false;
+            shroomba.AddComponent<BoxCollider2D>();
+            var menu = shroomba.AddComponent<MenuManager>();
+            menu.battery = battery;
+            menu.pauseMenu = pauseMenu;
+            var controller = shroomba.AddComponent<ShroombaController>();
+            controller.speed = 250;
+            controller.shroombaIdle = Sprites(facings.Select(f => "idle" + f).ToArray());
+            controller.shroombaMoving = Sprites(facings.Select(f => "moving" + f).ToArray());
+            (controller.batteryText = battery.AddComponent<TextMeshProUGUI>()).text = "100%";
+            (controller.batterySlider = battery.AddComponent<Slider>()).value = 100;
+            (controller.slideColour = battery.AddComponent<Image>()).color = green;
+            controller.tileMap = floor;
+            controller.infestationRate = 1;
+            controller.infestationDelay = 1;
+            controller.movementSporeParticles = new List<ParticleSystem>
+            {
+                new GameObject("MovementSpores1").AddComponent<ParticleSystem>(), new GameObject("MovementSpores2").AddComponent<ParticleSystem>()
+            };
+            controller.gunSporeParticles = new List<ParticleSystem> { new GameObject("GunSpores").AddComponent<ParticleSystem>() };
+
+            var camera = Place("Main Camera", 0, 0);
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            camera.AddComponent<PixelPerfectCamera>();
+            var follow = camera.AddComponent<CameraMovement>();
+            follow.shroomba = controller;
+            follow.cameraZones = new List<GameObject> { Place("TopEdge", 0, 7.5f), Place("RightEdge", 15, 0), Place("LeftEdge", -15, 0), Place("BottomEdge", 0, -8) };
         }
     }
 
@@ -83,11 +136,21 @@ public static class Program
         var lines = new List<string> { "== " + Engine.scene };
         foreach (var o in Engine.objects.Where(o => o.activeSelf))
         {
-            string shown = string.Concat(o.transform.localScale.x != 1 ? " scale.x=" + o.transform.localScale.x : "");
+            var p = o.transform.position;
+            string shown = o.GetComponent<SpriteRenderer>() != null || o.GetComponent<Camera>() != null ? $" at ({p.x:0.00}, {p.y:0.00})" : "";
+            if (o.transform.localScale.x != 1) shown += " scale.x=" + o.transform.localScale.x;
             foreach (var c in o.GetComponents<Component>())
                 shown += c switch
                 {
-                    Image i => " image=" + i.sprite?.name,
+                    SpriteRenderer r => " sprite=" + r.sprite?.name,
+                    Animator a => " animation=" + (a.enabled ? a.state ?? "none" : "off"),
+                    Image i => (i.sprite ? " image=" + i.sprite.name : "") + (i.color != white ? " colour=" + colours.GetValueOrDefault(i.color, i.color.ToString()) : ""),
+                    TextMeshProUGUI t => " text=" + t.text,
+                    Slider s => $" slider={s.value:0.00}",
+                    ParticleSystem s => $" rateMultiplier={s.emission.rateOverTimeMultiplier} particles={s.particleCount}",
+                    PixelPerfectCamera s => " assetsPPU=" + s.assetsPPU,
+                    MenuManager m => " paused=" + m.paused,
+                    ShroombaController s => " speed=" + s.speed + (s.tileMap ? "\n  infested:" + string.Concat(s.infestedTiles.Select(t => $" ({t.Key.x},{t.Key.y})={s.tileMap.GetColor(t.Key).a:0.00}")) : ""),
                     _ => ""
                 };
             if (shown != "") lines.Add(o.name + shown);
