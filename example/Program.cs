@@ -68,6 +68,15 @@ public static class Program
         return o;
     }
 
+    static GameObject Prop(string name, string tag, float x, float y)
+    {
+        var o = Place(name, x, y);
+        o.tag = tag;
+        o.AddComponent<SpriteRenderer>().sprite = new Sprite(name);
+        o.AddComponent<BoxCollider2D>();
+        return o;
+    }
+
     static void Build(string scene)
     {
         buttons.Clear();
@@ -127,6 +136,27 @@ public static class Program
             var follow = camera.AddComponent<CameraMovement>();
             follow.shroomba = controller;
             follow.cameraZones = new List<GameObject> { Place("TopEdge", 0, 7.5f), Place("RightEdge", 15, 0), Place("LeftEdge", -15, 0), Place("BottomEdge", 0, -8) };
+
+            var damage = new GameObject("Damage");
+            damage.AddComponent<SpriteRenderer>();
+            damage.AddComponent<Animator>();
+            (controller.damage = damage.AddComponent<DamageScript>()).shroomba = controller;
+            var cat = Prop("Cat", "Cat", 0, 7);
+            cat.AddComponent<Animator>();
+            cat.AddComponent<CatAI>().menu = menu;
+            foreach (var (name, tag, x, y) in new[] { ("Log", "Sporable", 3f, -3f), ("Stump", "Sporable", -3f, -3f), ("Fence", "Fence", 0f, -5f) })
+            {
+                var terrain = Prop(name, tag, x, y).AddComponent<SporableTerrain>();
+                terrain.spored = new Sprite(name + "Spored");
+                terrain.shroomed = new Sprite(name + "Shroomed");
+            }
+            Prop("Plant1", "Plant", -3, 2);
+            Prop("Plant2", "Plant", -5, 2);
+            Prop("Grass", "Grass", 4, 3).GetComponent<BoxCollider2D>().size = new Vector2(3, 3);
+
+            buttons["Resume"] = (pauseMenu, menu.ResumeGame);
+            buttons["Menu"] = (pauseMenu, menu.ReturnToMenu);
+            buttons["Quit"] = (pauseMenu, menu.QuitGame);
         }
     }
 
@@ -142,7 +172,7 @@ public static class Program
             foreach (var c in o.GetComponents<Component>())
                 shown += c switch
                 {
-                    SpriteRenderer r => " sprite=" + r.sprite?.name,
+                    SpriteRenderer r => r.sprite ? " sprite=" + r.sprite.name : "",
                     Animator a => " animation=" + (a.enabled ? a.state ?? "none" : "off"),
                     Image i => (i.sprite ? " image=" + i.sprite.name : "") + (i.color != white ? " colour=" + colours.GetValueOrDefault(i.color, i.color.ToString()) : ""),
                     TextMeshProUGUI t => " text=" + t.text,

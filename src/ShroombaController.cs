@@ -182,6 +182,10 @@ public class ShroombaController : MonoBehaviour
             batteryText.text = ((int)battery).ToString() + "%";
             batterySlider.value = battery;
         }
+        else
+        {
+            rb.velocity = Vector2.zero;
+        }
     }
 
     void FixedUpdate()

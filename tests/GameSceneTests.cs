@@ -6,13 +6,15 @@ using Xunit;
 
 public class GameSceneTests
 {
-    public static ShroombaController Game()
+    // The cat walks across the start, so tests that aren't about it take it out.
+    public static ShroombaController Game(bool withCat = false)
     {
         Program.Load("GameScene");
+        Find<Transform>("Cat").gameObject.SetActive(withCat);
         return Object.FindObjectOfType<ShroombaController>();
     }
 
-    static T Find<T>(string name) => Engine.objects.First(o => o.name == name).GetComponent<T>();
+    public static T Find<T>(string name) => Engine.objects.First(o => o.name == name).GetComponent<T>();
 
     [Fact]
     public void ArrowsDriveTheShroombaAndDrainTheBattery()
