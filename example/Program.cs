@@ -17,7 +17,7 @@ public static class Program
     static Color white = new Color(1, 1, 1, 1), green = new Color(0, 1, 0, 1);
     static Dictionary<Color, string> colours = new Dictionary<Color, string>
     {
-        [white] = "white", [green] = "green", [Color.yellow] = "yellow", [Color.red] = "red", [Color.clear] = "clear"
+        [green] = "green", [Color.yellow] = "yellow", [Color.red] = "red", [Color.clear] = "clear"
     };
     static string[] facings = { "Down", "Up", "Left", "Right", "DownLeft", "DownRight", "UpLeft", "UpRight" };
 

@@ -14,8 +14,6 @@ namespace UnityEngine
 
         // Takes effect at the frame's end.
         public static void Destroy(Object obj) => Engine.doomed.Add(obj);
-
-        public static T FindObjectOfType<T>() => Engine.Live<T>().FirstOrDefault();
     }
 
     public class GameObject : Object

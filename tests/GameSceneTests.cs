@@ -11,7 +11,7 @@ public class GameSceneTests
     {
         Program.Load("GameScene");
         Find<Transform>("Cat").gameObject.SetActive(withCat);
-        return Object.FindObjectOfType<ShroombaController>();
+        return Find<ShroombaController>("Shroomba");
     }
 
     public static T Find<T>(string name) => Engine.objects.First(o => o.name == name).GetComponent<T>();
@@ -103,7 +103,7 @@ public class GameSceneTests
     public void CameraFollowsButStopsAtEdgesAndCorners()
     {
         var shroomba = Game();
-        var camera = Object.FindObjectOfType<Camera>().transform;
+        var camera = Find<Camera>("Main Camera").transform;
         Program.Run("frames 11 RightArrow");
         Assert.Equal(shroomba.transform.position.x, camera.position.x);
         // The view is 160/9 by 10 units; the right edge is at 15, the top at 7.5.
@@ -121,7 +121,7 @@ public class GameSceneTests
         Game();
         Program.Run("frames 40 RightArrow");
         Program.Run("frames 100 P");
-        var camera = Object.FindObjectOfType<Camera>();
+        var camera = Find<Camera>("Main Camera");
         Assert.Equal(60, camera.GetComponent<PixelPerfectCamera>().assetsPPU);
         Program.Run("frames 500");
         Assert.Equal(50, camera.GetComponent<PixelPerfectCamera>().assetsPPU);

@@ -11,7 +11,7 @@ public class ScreenTests
     public void TitleImageCyclesItsSprites()
     {
         Program.Load("TitleScreen");
-        var image = Object.FindObjectOfType<Image>();
+        var image = GameSceneTests.Find<Image>("Title");
         // 4 sprites over 1 s: each lasts 0.25 s, 13 frames of 0.02 s.
         Program.Run("frames 38");
         Assert.Equal("title2", image.sprite.name);
