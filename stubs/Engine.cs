@@ -47,7 +47,7 @@ namespace UnityEngine
             doomed.Clear();
         }
 
-        internal static List<T> Live<T>() => objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>().ToList();
+        static List<T> Live<T>() => objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>().ToList();
 
         // Axis-aligned boxes around the colliders' positions.
         static void Triggers()
