@@ -18,6 +18,7 @@ public class ShroombaController : MonoBehaviour
     public Slider batterySlider;
 
     public Image slideColour;
+    private Color fullColour;
 
     public DamageScript damage;
 
@@ -54,6 +55,10 @@ public class ShroombaController : MonoBehaviour
 
     private MenuManager menu;
 
+    //Space is read in Update and handed to the next physics step's triggers
+    private bool spacePressed;
+    private bool spaceDown;
+
     void Start()
     {
         rb = GetComponent<Rigidbody2D>();
@@ -63,6 +68,7 @@ public class ShroombaController : MonoBehaviour
         menu = GetComponent<MenuManager>();
 
         defaultSpd = speed;
+        fullColour = slideColour.color;
     }
     void Awake()
     {
@@ -91,6 +97,11 @@ public class ShroombaController : MonoBehaviour
         if (Input.GetKeyDown("escape"))
         {
             menu.PauseGame();
+        }
+
+        if (Input.GetKeyDown(KeyCode.Space))
+        {
+            spacePressed = true;
         }
 
         if(isMoving)
@@ -179,6 +190,10 @@ public class ShroombaController : MonoBehaviour
                 slideColour.color = Color.yellow;
 
             }
+            else
+            {
+                slideColour.color = fullColour;
+            }
             batteryText.text = ((int)battery).ToString() + "%";
             batterySlider.value = battery;
         }
@@ -190,6 +205,8 @@ public class ShroombaController : MonoBehaviour
 
     void FixedUpdate()
     {
+        spaceDown = spacePressed;
+        spacePressed = false;
     }
     //movement script
     void Movement()
@@ -234,7 +251,7 @@ public class ShroombaController : MonoBehaviour
 
         isMoving = false;
 
-        if(Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.DownArrow) || Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.RightArrow))
+        if(moveVector.x != 0 || moveVector.y != 0)
         {
             isMoving = true;
             battery -= (drainSpeed * 1f) * Time.deltaTime;
@@ -338,7 +355,7 @@ public class ShroombaController : MonoBehaviour
         if (collision.gameObject.tag == "Sporable")
         {
             collision.GetComponent<SporableTerrain>().sporableTimer += Time.deltaTime;
-            if (Input.GetKeyDown(KeyCode.Space) || collision.GetComponent<SporableTerrain>().sporableTimer > 1)
+            if (spaceDown || collision.GetComponent<SporableTerrain>().sporableTimer > 1)
             {
                 if (!collision.GetComponent<SporableTerrain>().sporedUp)
                 {
@@ -351,7 +368,7 @@ public class ShroombaController : MonoBehaviour
         if (collision.gameObject.tag == "Fence")
         {
             collision.GetComponent<SporableTerrain>().sporableTimer += Time.deltaTime;
-            if (Input.GetKeyDown(KeyCode.Space) || collision.GetComponent<SporableTerrain>().sporableTimer > 1)
+            if (spaceDown || collision.GetComponent<SporableTerrain>().sporableTimer > 1)
             {
                 if (!collision.GetComponent<SporableTerrain>().sporedUp)
                 {
@@ -362,7 +379,7 @@ public class ShroombaController : MonoBehaviour
         if (collision.gameObject.tag == "Plant")
         {
             
-            if (Input.GetKeyDown(KeyCode.Space))
+            if (spaceDown)
             {
                 battery += 5f;
                 Debug.Log("Yummy Treat!");

@@ -24,7 +24,7 @@ namespace UnityEngine
             build(name);
         }
 
-        // One frame: Start on new components, physics and its trigger messages, Update, then the
+        // One frame: Start on new components, FixedUpdate, physics and its trigger messages, Update, then the
         // frame's Destroy calls. The keys are held through the frame; pressed says they went down in it.
         public static void Frame(HashSet<KeyCode> keys, bool pressed)
         {
@@ -35,6 +35,7 @@ namespace UnityEngine
                 b.started = true;
                 Send(b, "Start");
             }
+            foreach (var b in Live<MonoBehaviour>()) if (b.enabled && b.gameObject.activeSelf) Send(b, "FixedUpdate");
             foreach (var rb in Live<Rigidbody2D>()) rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
             Triggers();
             foreach (var b in Live<MonoBehaviour>()) if (b.enabled && b.gameObject.activeSelf) Send(b, "Update");

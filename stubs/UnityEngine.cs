@@ -122,7 +122,7 @@ namespace UnityEngine
         public static float fixedDeltaTime => 0.02f;
     }
 
-    public enum KeyCode { UpArrow, DownArrow, LeftArrow, RightArrow, Space, Escape, P, Mouse0 }
+    public enum KeyCode { UpArrow, DownArrow, LeftArrow, RightArrow, W, A, S, D, Space, Escape, P, Mouse0 }
 
     public static class Input
     {
@@ -134,9 +134,10 @@ namespace UnityEngine
         public static bool GetKeyDown(string name) => GetKeyDown(System.Enum.Parse<KeyCode>(name, true));
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 
+        // The default axes: the arrows, or W A S D.
         public static float GetAxisRaw(string axisName) => axisName == "Horizontal"
-            ? (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0)
-            : (GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.DownArrow) ? 1 : 0);
+            ? (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1 : 0)
+            : (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1 : 0) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1 : 0);
     }
 
     public static class Debug

@@ -30,6 +30,11 @@ public class GameSceneTests
         Assert.Equal("idleRight", shroomba.GetComponent<SpriteRenderer>().sprite.name);
         Program.Run("frames 2 DownArrow LeftArrow");
         Assert.Equal("movingDownLeft", shroomba.GetComponent<SpriteRenderer>().sprite.name);
+        // W A S D are on the same axes and drain alike.
+        float battery = shroomba.battery;
+        Program.Run("frames 10 W");
+        Assert.Equal("movingUp", shroomba.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(battery - 10 * 0.02f * 1.3f, shroomba.battery, 2);
     }
 
     [Fact]

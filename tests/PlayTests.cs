@@ -57,10 +57,11 @@ public class PlayTests
         shroomba.transform.position = Find<Transform>("Log").position;
         Program.Run("frames 2");
         float battery = shroomba.battery;
-        Program.Run("frames 1 Space");
+        // Space pressed in one frame's Update reaches the next frame's triggers.
+        Program.Run("frames 2 Space");
         Assert.Equal("LogSpored", Sprite("Log"));
-        Program.Run("frames 1 Space");
-        Assert.Equal(battery + 5 - 0.012f, shroomba.battery, 3);
+        Program.Run("frames 2 Space");
+        Assert.Equal(battery + 5 - 0.024f, shroomba.battery, 3);
         Program.Run("frames 245");
         Assert.Equal("LogSpored", Sprite("Log"));
         Program.Run("frames 10");
@@ -86,8 +87,8 @@ public class PlayTests
         shroomba.transform.position = Find<Transform>("Plant1").position;
         Program.Run("frames 2");
         Assert.Contains(Engine.objects, o => o.name == "Plant1");
-        Program.Run("frames 1 Space");
-        Assert.Equal(105 - 3 * 0.006f, shroomba.battery, 3);
+        Program.Run("frames 2 Space");
+        Assert.Equal(105 - 4 * 0.006f, shroomba.battery, 3);
         Assert.DoesNotContain(Engine.objects, o => o.name == "Plant1");
         Assert.Contains(Engine.objects, o => o.name == "Plant2");
     }
