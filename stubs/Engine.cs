@@ -35,10 +35,10 @@ namespace UnityEngine
                 b.started = true;
                 Send(b, "Start");
             }
-            foreach (var b in Live<MonoBehaviour>()) if (b.enabled && b.gameObject.activeSelf) Send(b, "FixedUpdate");
+            SendAll("FixedUpdate");
             foreach (var rb in Live<Rigidbody2D>()) rb.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
             Triggers();
-            foreach (var b in Live<MonoBehaviour>()) if (b.enabled && b.gameObject.activeSelf) Send(b, "Update");
+            SendAll("Update");
             foreach (var o in doomed)
             {
                 o.destroyed = true;
@@ -46,6 +46,11 @@ namespace UnityEngine
                 if (o is Component c) c.gameObject.components.Remove(c);
             }
             doomed.Clear();
+        }
+
+        static void SendAll(string message)
+        {
+            foreach (var b in Live<MonoBehaviour>()) if (b.enabled && b.gameObject.activeSelf) Send(b, message);
         }
 
         static List<T> Live<T>() => objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>().ToList();
