@@ -407,7 +407,7 @@ public class ShroombaController : MonoBehaviour
 
     float AngleBetweenTwoPoints(Vector3 a, Vector3 b)
     {
-        return (float)(Mathf.Atan2(a.y - b.y, a.x - b.x) * 180 / Mathf.PI);
+        return Mathf.Atan2(a.y - b.y, a.x - b.x) * 180 / Mathf.PI;
     }
 
 
